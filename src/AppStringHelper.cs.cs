@@ -17,7 +17,7 @@ public class AppStringHelper : ScriptableObject {
 		// nothing.
 		if(_init) return;
 		_init = true;
-		load();
+		var e = load(); while (e.MoveNext()) {}
 	}
 	public static Hashtable LoadedData=null;
 	/// <summary>

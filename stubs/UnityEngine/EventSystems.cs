@@ -1,0 +1,5 @@
+// Stand-in for the Unity engine (UnityEngine.EventSystems): UIBehaviour, the base of the uGUI components.
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour { }
+}
