@@ -88,11 +88,12 @@ public static class Program
 		}
 	}
 
-	/// <summary>Each active Text's object name and text, and each active object tagged window.</summary>
+	/// <summary>Each active Text's object name and text, each active Image's sprite, and each active object tagged window.</summary>
 	public static string Screen()
 	{
 		var lines = Engine.AllObjects.Where(o => o.activeInHierarchy).SelectMany(o =>
 			o.GetComponents<Text>().Select(t => "text " + o.name + ": " + t.text)
+			.Concat(o.GetComponents<Image>().Where(i => i.sprite != null).Select(i => "image " + o.name + ": " + i.sprite.name))
 			.Concat(o.tag == "window" ? new[] { "window " + o.name } : new string[0]));
 		return "[screen]\n" + string.Join("\n", lines);
 	}

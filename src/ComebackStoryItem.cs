@@ -104,7 +104,7 @@ public class ComebackStoryItem:MonoBehaviour{
 			// object is gone so two popups never overlap.
 			if (manageCount < textManage.Length - 1) {
 				while (true) {
-					if (GameObject.Find ("story") == null) {
+					if (GameObject.Find ("Story") == null) {
 						break;
 					}
 					yield return null;

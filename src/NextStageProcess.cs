@@ -11,5 +11,6 @@ public class NextStageProcess : MonoBehaviour {
 
 	public void SetProgress(float progress){
 		progressBar.fillAmount = progress;
+		Debug.Log("NextStage progress:" + progress);
 	}
 }

@@ -68,7 +68,8 @@ public class MasterDataTests
 				for (; ss.command != "END"; ss = ss.GetNext())
 				{
 					Assert.NotNull(StageCharData.GetCharId(span.stage, ss.target));
-					Assert.NotEqual("PAUSE", ss.command);
+					// A PAUSE holds the story until an add-in moves on (Stage10Select's choice).
+					if (ss.command == "PAUSE") Assert.Equal("ADDPREFAB_CENTER", StoryScriptData.MasterByID(ss.id - 1).command);
 					Assert.NotNull(ss.GetNext());
 				}
 			}

@@ -43,6 +43,7 @@ public static class Play
 			d.stage = stage;
 			d.scene = 2;
 			d.tutoProgress = 999;
+			TextManageData.LoadMasters();
 			d.textManageProgress = TextManageData.GetByStageAndScene(stage, 2)[0].id;
 			d.storyComplete = true;
 			d.stageInitFlg = true;
