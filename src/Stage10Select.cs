@@ -33,6 +33,7 @@ public class Stage10Select : MonoBehaviour, StoryPopAddIn {
         // Progress starts at the first text entry of scene 1 of the target stage; an empty result
         // throws.
         UserData.instance.data.textManageProgress = TextManageData.GetByStageAndScene(stage,1)[0].id;
+        UserData.instance.data.scene = 1;
         UserData.instance.data.storyComplete = false;
         UserData.instance.data.stage = stage;
         // Saved before unloading and reloading Main so the new stage survives the scene reload.
