@@ -1,6 +1,7 @@
 // Stand-in for the Tapjoy Unity SDK (ad and offer-wall network), written from how TapjoyIntegration
 // calls it. No network: a placement's content request succeeds at once, ShowContent plays the
 // stand-in video to its end, the currency balance is the stand-in's own (nothing awards any).
+// The SDK connects by itself at app start; that is not modelled and no connect event is raised.
 // Everything it does is logged with Debug.Log.
 using System;
 using UnityEngine;
@@ -25,18 +26,6 @@ namespace TapjoyUnity
 		public static event Action<string> OnOffersResponseFailure;
 
 		static int balance;
-
-		public static bool IsConnected { get; private set; }
-
-		/// <summary>
-		/// The SDK connects by itself at app start from its settings; the host calls this in its place.
-		/// </summary>
-		public static void Connect()
-		{
-			Debug.Log("Tapjoy: connected");
-			IsConnected = true;
-			OnConnectSuccess?.Invoke();
-		}
 
 		public static void SetAppDataVersion(string version) { Debug.Log("Tapjoy: app data version " + version); }
 		public static void SetUserID(string userId) { Debug.Log("Tapjoy: user id " + userId); }
