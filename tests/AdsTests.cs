@@ -9,15 +9,6 @@ public class AdsTests
 {
 	static UserData.StoredData Data => UserData.instance.data;
 
-	static string CaptureLog(Action act)
-	{
-		TextWriter old = Console.Out;
-		var w = new StringWriter();
-		Console.SetOut(w);
-		try { act(); } finally { Console.SetOut(old); }
-		return w.ToString();
-	}
-
 	static AdsSettingData Ad(int id, int ratio, int type = 0) => new AdsSettingData { id = id, ratio = ratio, type = type };
 
 	/// <summary>Tapjoy's video, AdStir's video, then a refusal: each as the draw decides; the friend leaves after each.</summary>
@@ -34,7 +25,7 @@ public class AdsTests
 		GameObject friend = Main.instance.friend;
 		Assert.True(Play.Until(() => Physics2D.OverlapPoint(friend.transform.position)?.gameObject == friend && friend.transform.position.x > 1.6f, 15f));
 		Play.Tap(friend);
-		string log = CaptureLog(() => Play.Click("ShowCMDialog(Clone)", yes ? "OnClickYes" : "OnClickNo"));
+		string log = Play.CaptureLog(() => Play.Click("ShowCMDialog(Clone)", yes ? "OnClickYes" : "OnClickNo"));
 		if (video != null) Assert.Contains(video, log);
 		Assert.Equal(yes ? "3" : "2", Main.instance.ItemNumText.text);
 		Assert.Null(GameObject.Find("ShowCMDialog(Clone)"));

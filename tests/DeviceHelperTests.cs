@@ -6,15 +6,6 @@ using Xunit;
 
 public class DeviceHelperTests
 {
-	static string CaptureLog(Action act)
-	{
-		TextWriter old = Console.Out;
-		var w = new StringWriter();
-		Console.SetOut(w);
-		try { act(); } finally { Console.SetOut(old); }
-		return w.ToString();
-	}
-
 	/// <summary>The device as Android reports it, with DeviceHelper asking again.</summary>
 	static void SetDevice(RuntimePlatform platform, string manufacturer)
 	{
@@ -66,7 +57,7 @@ public class DeviceHelperTests
 			Engine.Step(Play.Frame);
 			Assert.True(banner.enabled && back.enabled);
 			Assert.Equal("banner.png", banner.texture.name);
-			string log = CaptureLog(() =>
+			string log = Play.CaptureLog(() =>
 			{
 				Engine.Tap(new Vector2(320, 100));
 				Engine.Step(Play.Frame);
@@ -87,9 +78,9 @@ public class DeviceHelperTests
 	{
 		Play.LaunchAtStage(2);
 		Assert.NotNull(GameObject.Find("LocalNotificationManager"));
-		string paused = CaptureLog(() => Engine.Pause(true));
-		string resumed = CaptureLog(() => Engine.Pause(false));
-		string quit = CaptureLog(() => Engine.Quit());
+		string paused = Play.CaptureLog(() => Engine.Pause(true));
+		string resumed = Play.CaptureLog(() => Engine.Pause(false));
+		string quit = Play.CaptureLog(() => Engine.Quit());
 		const string notice = "SendNotice Test Message, 5, facilitylove";
 		Assert.Contains("Reset Notification", paused);
 		Assert.Contains(notice, paused);
@@ -157,7 +148,7 @@ public class DeviceHelperTests
 		cam.AddComponent<Camera>();
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(1f, 2f, -10f);
-		Assert.Contains("Play se_Item at (1.0, 2.0, -10.0)", CaptureLog(() => SoundEffect.Play("se_Item")));
+		Assert.Contains("Play se_Item at (1.0, 2.0, -10.0)", Play.CaptureLog(() => SoundEffect.Play("se_Item")));
 
 		GameObject a = new GameObject("a"), b = new GameObject("b"), other = new GameObject("c");
 		a.tag = b.tag = "enemy";

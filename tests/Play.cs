@@ -83,6 +83,16 @@ public static class Play
 		Engine.Step(Frame);
 	}
 
+	/// <summary>What the game logs while act runs.</summary>
+	public static string CaptureLog(Action act)
+	{
+		TextWriter old = Console.Out;
+		var w = new StringWriter();
+		Console.SetOut(w);
+		try { act(); } finally { Console.SetOut(old); }
+		return w.ToString();
+	}
+
 	static void Assert(bool ok, string what)
 	{
 		if (!ok) throw new Exception("not reached: " + what);

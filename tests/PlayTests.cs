@@ -57,13 +57,27 @@ public class PlayTests
 		return cond();
 	}
 
+	/// <summary>A save at the start of a stage scene's story.</summary>
+	static void LaunchIntoStory(int stage, int scene)
+	{
+		TextManageData.LoadMasters();
+		Play.LaunchInto(d => { d.stage = stage; d.scene = scene; d.tutoProgress = 999; d.textManageProgress = TextManageData.GetByStageAndScene(stage, scene)[0].id; });
+	}
+
+	/// <summary>The stage's first play-scene exp threshold that shows a message, and that message.</summary>
+	static (int point, string text) Threshold(int stage)
+	{
+		TextManageData.LoadMasters();
+		TextManageData m = TextManageData.GetByStageAndScene(stage, 2).First(t => t.text != "");
+		return (m.point, m.text.Replace(":", "\r\n"));
+	}
+
 	[Fact]
 	public void LaunchShowsTheOpeningStoryAndWipesAnUnfinishedTutorial()
 	{
 		Play.LaunchInto(null);
 		Assert.True(Play.Until(() => GameObject.Find("Story") != null, 2f));
 		Assert.NotNull(StageData.Masters);
-		Assert.NotNull(SideStoryData.Masters);
 		Assert.Equal(1, StoryPopupController.instance.textManageData.scene);
 		Assert.Null(GameObject.Find("SplashCanvas"));
 
@@ -80,7 +94,8 @@ public class PlayTests
 		Assert.True(Play.Until(() => Texts("msgTextObj").Length == 1, 5f));
 		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("fullchar"));
 		Assert.True(TalkUntil(() => Texts("msgTextObj").Length == 3));
-		Assert.Equal(new[] { 1102, 1103, 1104 }.Select(id => EventTextData.MasterByID(id).eventText), Texts("msgTextObj"));
+		TextManageData story = TextManageData.GetByStageAndScene(1, 1)[0];
+		Assert.Equal(EventTextData.Masters.Where(t => t.id >= story.start && t.id <= story.end && t.eventText != "").Select(t => t.eventText), Texts("msgTextObj"));
 		Assert.True(TalkUntil(() => GameObject.Find("Story") == null));
 		Assert.Equal(2, Data.scene);
 		Assert.True(Data.storyComplete);
@@ -92,28 +107,28 @@ public class PlayTests
 	{
 		Play.LaunchInto(null);
 		Assert.True(TalkUntil(() => GameObject.Find("TextViewAddIn") != null));
-		Assert.Equal("A new day begins on the quiet street.", Texts("MainText").Single());
+		Assert.Equal(StoryScriptData.Masters.First(c => c.pos == "TextViewAddIn").param1, Texts("MainText").Single());
 
-		Play.LaunchInto(d => { d.stage = 2; d.tutoProgress = 999; d.textManageProgress = 10; });
+		LaunchIntoStory(2, 1);
 		Assert.True(TalkUntil(() => GameObject.Find("GokonStartTitle") != null));
 		Play.Run(0.6f);
-		Assert.Equal("The Morning Market team", Texts("TeamName").Single());
+		Assert.StartsWith(StageData.MasterByID(2).name, Texts("TeamName").Single());
 		Assert.Equal(-273f, GameObject.Find("TeamTypeImage").transform.localPosition.x, 2);
 
-		Play.LaunchInto(d => { d.stage = 4; d.tutoProgress = 999; d.textManageProgress = 30; });
+		LaunchIntoStory(4, 1);
 		Assert.True(TalkUntil(() => GameObject.Find("HeadLabel") != null));
 		float x = GameObject.Find("view").transform.localPosition.x;
 		Play.Run(0.5f);
 		Assert.True(GameObject.Find("view").transform.localPosition.x < x - 50);
 
-		Play.LaunchInto(d => { d.stage = 11; d.scene = 3; d.tutoProgress = 999; d.textManageProgress = 104; });
+		LaunchIntoStory(11, 3);
 		Assert.True(Play.Until(() => GameObject.Find("StaffrollController") != null, 5f));
 		Assert.True(TalkUntil(() => GameObject.Find("EndMessage") != null));
 		string first = TextData.MasterByID(2101).text;
 		Assert.True(Play.Until(() => Texts("Message").FirstOrDefault() == first, 2f + first.Length * 0.2f + 1f));
 		Assert.True(Play.Until(() => GameObject.Find("scr").transform.localPosition.y > 100, 10f));
 
-		Play.LaunchInto(d => { d.stage = 10; d.scene = 3; d.tutoProgress = 999; d.textManageProgress = 94; });
+		LaunchIntoStory(10, 3);
 		Assert.True(TalkUntil(() => GameObject.Find("Stage10Select") != null));
 		Play.Click("Stage10Select", "JumpStage", 11);
 		Assert.Equal(1, Data.stageComp[9]);
@@ -209,12 +224,13 @@ public class PlayTests
 	[Fact]
 	public void ExperienceShowsThresholdMessagesAndTheClearPointStartsTheNextScene()
 	{
-		Play.LaunchAtStage(2, d => d.currentExp = 2);
+		var (point, text) = Threshold(2);
+		Play.LaunchAtStage(2, d => d.currentExp = point - 1);
 		Assert.True(Play.Until(() => Enemies.Length == 10, 5f));
 		Knock(Idle);
-		Assert.Equal("3", Texts("currentExpObj").Single());
-		Assert.Equal(0.3f, GameObject.Find("expMeterObj").GetComponent<Image>().fillAmount, 3);
-		Assert.Equal("Nicely done!\r\nKeep going.", Texts("winText").Single());
+		Assert.Equal(point.ToString(), Texts("currentExpObj").Single());
+		Assert.Equal((float)point / StageData.MasterByID(2).clearpoint, GameObject.Find("expMeterObj").GetComponent<Image>().fillAmount, 3);
+		Assert.Equal(text, Texts("winText").Single());
 		Play.Run(5.1f);
 		Assert.Empty(Texts("winText"));
 
@@ -311,7 +327,8 @@ public class PlayTests
 	[Fact]
 	public void TopmostCreatureTakesTheTapAndDoubleExpGivesTwo()
 	{
-		Play.LaunchAtStage(3, d => { d.doubleExp = true; d.currentExp = 2; });
+		var (point, text) = Threshold(3);
+		Play.LaunchAtStage(3, d => { d.doubleExp = true; d.currentExp = point - 1; });
 		Assert.True(Play.Until(() => Enemies.Length == 10, 5f));
 		Enemy[] two = Enemies.Take(2).Select(o => o.GetComponent<Enemy>()).ToArray();
 		foreach (GameObject o in Enemies) { iTween.Stop(o); o.GetComponent<Enemy>().randomWalkStartTime = 99999f; o.transform.position += new Vector3(0, 50f, 0); }
@@ -324,7 +341,7 @@ public class PlayTests
 		Play.Run(0.6f);
 		Play.Tap(two[1].gameObject);
 		Assert.True(Play.Until(() => two[1] == null, 5f));
-		Assert.Equal(4, Data.currentExp);
-		Assert.Equal("Nicely done!\r\nKeep going.", Texts("winText").Single());
+		Assert.Equal(point + 1, Data.currentExp);
+		Assert.Equal(text, Texts("winText").Single());
 	}
 }

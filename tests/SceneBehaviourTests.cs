@@ -27,15 +27,6 @@ public class SceneBehaviourTests
 		for (int i = 0; i < n; i++) Engine.Step(dt);
 	}
 
-	static string CaptureLog(Action act)
-	{
-		TextWriter old = Console.Out;
-		var w = new StringWriter();
-		Console.SetOut(w);
-		try { act(); } finally { Console.SetOut(old); }
-		return w.ToString();
-	}
-
 	[Fact]
 	public void CameraLetterboxFitsTheViewport()
 	{
@@ -197,7 +188,7 @@ public class SceneBehaviourTests
 	{
 		var s = Place<OnClickSound>();
 		s.clip = Resources.Load<AudioClip>("se_button");
-		string log = CaptureLog(() =>
+		string log = Play.CaptureLog(() =>
 		{
 			Engine.Step(0.5f);
 			s.SendMessage("OnClick");

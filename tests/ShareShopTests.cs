@@ -7,15 +7,6 @@ using Xunit;
 
 public class ShareShopTests
 {
-	static string Logged(Action act)
-	{
-		TextWriter old = Console.Out;
-		var w = new StringWriter();
-		Console.SetOut(w);
-		try { act(); } finally { Console.SetOut(old); }
-		return w.ToString();
-	}
-
 	static GameObject Dialog() => GameObject.Find("NormalDialogWindow(Clone)");
 	static GameObject Shop() => GameObject.Find("PurchaseWindow(Clone)");
 	static UserData.StoredData Data => UserData.instance.data;
@@ -36,11 +27,11 @@ public class ShareShopTests
 	{
 		Play.LaunchAtStage(4, d => d.stageInitFlg = false);
 		Assert.True(Play.Until(() => Dialog() != null, 12f));
-		string log = Logged(() => { Play.Click("NormalDialogWindow(Clone)", "OnClickYes"); Play.Run(0.1f); });
+		string log = Play.CaptureLog(() => { Play.Click("NormalDialogWindow(Clone)", "OnClickYes"); Play.Run(0.1f); });
 		Assert.Contains("Share: " + StageData.MasterByID(4).shareText, log);
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "screenshot.png")));
 		Assert.Contains(TextData.MasterByID(2207).text, Dialog().GetComponentInChildren<Text>().text);
-		log = Logged(() => Play.Click("NormalDialogWindow(Clone)", "OnClickYes"));
+		log = Play.CaptureLog(() => Play.Click("NormalDialogWindow(Clone)", "OnClickYes"));
 		Assert.Contains("OpenURL https://play.google.com/store/apps/details", log);
 		Assert.True(Data.appReview);
 		Assert.Equal(0, Data.itemNum);
@@ -75,7 +66,7 @@ public class ShareShopTests
 		Data.appReviewNeverShow = false;
 		ReviewRequestHelper.ReviewRequest();
 		Assert.Equal(TextData.MasterByID(11).text, Dialog().GetComponentInChildren<Text>().text);
-		Assert.Contains("OpenURL http://www.yahoo.co.jp", Logged(() => Play.Click("NormalDialogWindow(Clone)", "OnClickYes")));
+		Assert.Contains("OpenURL http://www.yahoo.co.jp", Play.CaptureLog(() => Play.Click("NormalDialogWindow(Clone)", "OnClickYes")));
 		Assert.True(Data.appReview);
 	}
 
@@ -83,7 +74,7 @@ public class ShareShopTests
 	public void ReviewDialogButtonsEachLeadToShareDialogWhoseYesSharesOnLineForAnItem()
 	{
 		Play.LaunchAtStage(8);
-		string log = Logged(() =>
+		string log = Play.CaptureLog(() =>
 		{
 			foreach (string button in new[] { "OnClickNo", "OnClickAfter", "OnClickYes" })
 			{
@@ -109,7 +100,7 @@ public class ShareShopTests
 	{
 		Play.LaunchInto(null);
 		Assert.True(Play.Until(() => GameObject.Find("Story") != null, 5f));
-		string log = Logged(() => { Play.Click("Story", "OnClickShareButton"); Play.Run(0.1f); });
+		string log = Play.CaptureLog(() => { Play.Click("Story", "OnClickShareButton"); Play.Run(0.1f); });
 		Assert.Contains("Share: " + StageData.MasterByID(1).shareText + " [", log);
 		Assert.DoesNotContain("Dialog:", log);
 	}

@@ -86,12 +86,9 @@ public class StoryListTests
 		Assert.Equal("IF_title3", GameObject.Find("TitleImage").GetComponent<Image>().sprite.name);
 		Play.Run(5.8f);
 		Assert.Equal(2, UserData.instance.data.scene);
-		TextWriter old = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		try { Play.Run(0.4f); } finally { Console.SetOut(old); }
+		string log = Play.CaptureLog(() => Play.Run(0.4f));
 		Assert.Equal(1, UserData.instance.data.scene);
 		Assert.Equal(0, UserData.instance.data.currentExp);
-		Assert.Contains("Error: Level 'Story'", log.ToString());
+		Assert.Contains("Error: Level 'Story'", log);
 	}
 }
