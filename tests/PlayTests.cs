@@ -130,10 +130,17 @@ public class PlayTests
 
 		LaunchIntoStory(10, 3);
 		Assert.True(TalkUntil(() => GameObject.Find("Stage10Select") != null));
+		Play.Click("Story", "onClick");
+		Play.Run(2f);
+		Assert.NotNull(GameObject.Find("Stage10Select"));
 		Play.Click("Stage10Select", "JumpStage", 11);
 		Assert.Equal(1, Data.stageComp[9]);
 		Assert.True(Play.Until(() => GameObject.Find("Story") != null, 5f));
 		Assert.Equal(11, StoryPopupController.instance.textManageData.stage);
+		Play.Run(1f);
+		Play.Click("Story", "OnSkipButtonClick");
+		Assert.True(Play.Until(() => Data.scene == 2, 5f));
+		Assert.Equal(11, Data.stage);
 	}
 
 	[Fact]

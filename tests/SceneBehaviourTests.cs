@@ -246,6 +246,26 @@ public class SceneBehaviourTests
 	}
 
 	[Fact]
+	public void FadesReachTheirTargetAlphaAfterTheirDuration()
+	{
+		var image = Place<Image>("image").gameObject.AddComponent<FadeUIImage>();
+		var group = Place<CanvasGroup>("group").gameObject.AddComponent<FadeCanvasGroup>();
+		var sprite = Place<SpriteRenderer>("sprite").gameObject.AddComponent<FadeSpriteRenderer>();
+		image.GetComponent<Image>().color = Color.black;
+		image.Fade(0f, 1f, 1f);
+		group.Fade(1f, 0f, 1f);
+		sprite.Fade(1f, 0.25f, 2f);
+		Steps(15, 0.05f);
+		Assert.InRange(image.GetComponent<Image>().color.a, 0.6f, 0.9f);
+		Assert.Equal(0f, image.GetComponent<Image>().color.r);
+		Assert.InRange(group.GetComponent<CanvasGroup>().alpha, 0.1f, 0.4f);
+		Steps(30, 0.05f);
+		Assert.Equal(1f, image.GetComponent<Image>().color.a, 3);
+		Assert.Equal(0f, group.GetComponent<CanvasGroup>().alpha, 3);
+		Assert.Equal(0.25f, sprite.GetComponent<SpriteRenderer>().color.a, 3);
+	}
+
+	[Fact]
 	public void PrefabInstanceBindsNamedChildren()
 	{
 		var prefab = Resources.Load<GameObject>("popYuru");
