@@ -49,7 +49,7 @@ namespace UnityEngine
 			finally { EndBuild(); }
 		}
 
-		/// <summary>One frame: Starts, Updates, coroutines, LateUpdates, OnGUI, due destroys, then the frame's input is cleared.</summary>
+		/// <summary>One frame: Starts, Updates, coroutines, OnGUI, due destroys, then the frame's input is cleared.</summary>
 		public static void Step(float dt)
 		{
 			inFrame = true;
@@ -62,7 +62,6 @@ namespace UnityEngine
 				Input.TouchColliders();
 				foreach (MonoBehaviour b in Behaviours()) if (b.started && Runs(b)) Call(b, "Update");
 				RunCoroutines();
-				foreach (MonoBehaviour b in Behaviours()) if (b.started && Runs(b)) Call(b, "LateUpdate");
 				foreach (MonoBehaviour b in Behaviours()) if (Runs(b)) Call(b, "OnGUI");
 				foreach (var d in destroys.ToArray())
 					if (d.time <= Time.now + 1e-6) { destroys.Remove(d); DestroyNow(d.obj); }
@@ -105,13 +104,6 @@ namespace UnityEngine
 			void Walk(Transform t) { tree.Add(t.gameObject); foreach (Transform c in t.children) Walk(c); }
 			Walk(root.transform);
 			Bind(tree, tree);
-		}
-
-		/// <summary>Name binding over all live objects.</summary>
-		public static void BindScene()
-		{
-			List<GameObject> all = objects.Where(o => !o.destroyed).ToList();
-			Bind(all, all);
 		}
 
 		static void Bind(List<GameObject> owners, List<GameObject> candidates)
@@ -157,7 +149,6 @@ namespace UnityEngine
 			if (b.awoken || b.destroyed || !b.gameObject.activeInHierarchy) return;
 			b.awoken = true;
 			Call(b, "Awake");
-			if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
 		}
 
 		internal static void ActiveChanged(GameObject go, bool nowActive)
@@ -171,12 +162,8 @@ namespace UnityEngine
 			Walk(go);
 			foreach (MonoBehaviour b in list)
 			{
-				if (nowActive) { if (!b.awoken) Added(b); else if (b.enabled) Call(b, "OnEnable"); }
-				else
-				{
-					StopCoroutines(b, c => true);
-					if (b.awoken && b.enabled) Call(b, "OnDisable");
-				}
+				if (nowActive) { if (!b.awoken) Added(b); }
+				else StopCoroutines(b);
 			}
 		}
 
@@ -200,14 +187,10 @@ namespace UnityEngine
 			else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
 			else if (obj is Component c)
 			{
-				if (c is MonoBehaviour b && b.awoken)
-				{
-					if (b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnDisable");
-					Call(b, "OnDestroy");
-				}
+				if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy");
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
-				if (c is MonoBehaviour m) StopCoroutines(m, x => true);
+				if (c is MonoBehaviour m) StopCoroutines(m);
 			}
 			else obj.destroyed = true;
 		}
@@ -281,16 +264,16 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = b, routine = routine };
+			var c = new Coroutine { owner = b };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Advance(c);
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour b, Func<Coroutine, bool> which)
+		internal static void StopCoroutines(MonoBehaviour b)
 		{
-			foreach (Coroutine c in coroutines.ToArray()) if (c.owner == (object)b && which(c)) Finish(c);
+			foreach (Coroutine c in coroutines.ToArray()) if (c.owner == (object)b) Finish(c);
 		}
 
 		static void Finish(Coroutine c)
@@ -345,7 +328,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal object wait;

@@ -63,19 +63,6 @@ namespace UnityEngine
 		}
 		public static Quaternion Euler(float x, float y, float z) => Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1);
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				double sx = Math.Clamp(2 * (w * x - y * z), -1.0, 1.0);
-				double ex = Math.Asin(sx);
-				double ey = Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
-				double ez = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
-				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
-			}
-			set { this = Euler(value); }
-		}
-		static float Deg(double r) { float d = (float)(r * 180.0 / Math.PI) % 360f; return d < 0 ? d + 360f : d; }
 		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
 		{
 			Vector3 a = from.normalized, b = to.normalized, c = Vector3.Cross(a, b);
@@ -135,6 +122,5 @@ namespace UnityEngine
 		// max exclusive for ints, inclusive for floats, as in Unity.
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-		public static float value => (float)rng.NextDouble();
 	}
 }

@@ -46,17 +46,13 @@ namespace UnityEngine
 			if (go != null) go.keep = true;
 		}
 
-		public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, false, position, rotation);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, null);
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Clone(original, parent, worldPositionStays, null, null);
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, position, rotation);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
+		public static Object Instantiate(Object original) => Clone(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
+		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
 
 		// Builds the hierarchy anew (live, "<name>(Clone)"), copies the serialized fields with references
 		// inside the hierarchy remapped to the copies, binds fields by name, then runs the Awakes.
-		static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -74,8 +70,7 @@ namespace UnityEngine
 				foreach (var pair in map.ToArray())
 					if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
 				copy.name = src.name + "(Clone)";
-				if (parent != null) copy.transform.SetParent(parent, worldStays);
-				else copy.transform.position = src.transform.position;
+				copy.transform.position = src.transform.position;
 				if (position.HasValue) copy.transform.position = position.Value;
 				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 				Engine.Bind(copy);
@@ -86,7 +81,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			var g = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+			var g = new GameObject(src.name) { tag = src.tag };
 			g.active = src.active;
 			map[src] = g;
 			if (src.transform is RectTransform sr)
@@ -150,7 +145,6 @@ namespace UnityEngine
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string tag) => go.tag == tag;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -163,28 +157,13 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool on = true;
-		public bool enabled
-		{
-			get => on;
-			set
-			{
-				if (on == value) return;
-				on = value;
-				if (this is MonoBehaviour b && b.awoken && go.activeInHierarchy) Engine.Call(b, value ? "OnEnable" : "OnDisable");
-			}
-		}
-		public bool isActiveAndEnabled => on && go.activeInHierarchy;
+		public bool enabled { get; set; } = true;
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public sealed class GameObject : Object
@@ -192,7 +171,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool active = true, keep, isPrefab;
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public Transform transform { get; private set; }
 
 		public GameObject() : this("New Game Object") { }
@@ -217,8 +195,6 @@ namespace UnityEngine
 			active = value;
 			if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
 		}
-
-		public bool CompareTag(string tag) => this.tag == tag;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type) => AddComponent(type, true);
@@ -304,8 +280,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 	}
 
 	/// <summary>position = parent's position + localPosition (parents' rotation and scale are ignored).</summary>
@@ -332,13 +306,9 @@ namespace UnityEngine
 				localRotation = new Quaternion(-p.x, -p.y, -p.z, p.w) * value;
 			}
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public Transform root => parentT == null ? this : parentT.root;
 		public void SetParent(Transform parent) => SetParent(parent, true);
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
@@ -354,8 +324,6 @@ namespace UnityEngine
 			if (was != go.activeInHierarchy) Engine.ActiveChanged(go, !was);
 		}
 
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public Transform Find(string name)
 		{
 			Transform t = this;
@@ -366,15 +334,12 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-		public void SetSiblingIndex(int index)
+		public void SetAsLastSibling()
 		{
 			if (parentT == null) return;
 			parentT.children.Remove(this);
-			parentT.children.Insert(Math.Clamp(index, 0, parentT.children.Count), this);
+			parentT.children.Add(this);
 		}
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
@@ -382,11 +347,6 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition
-		{
-			get => localPosition;
-			set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-		}
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 	}
 }

@@ -81,11 +81,11 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The device's Java side: Get/GetStatic/Call/CallStatic answer from Device by member name. An
-	/// unset object result is a new object, an unset value result its default; a void call runs the
+	/// The device's Java side: Get/GetStatic/Call answer from Device by member name. An
+	/// unset object result is a new object, an unset value result its default; a void CallStatic runs the
 	/// Action&lt;object[]&gt; set for it, else it is logged.
 	/// </summary>
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public static Dictionary<string, object> Device = new Dictionary<string, object>();
 		readonly string className;
@@ -95,10 +95,7 @@ namespace UnityEngine
 		public T Get<T>(string fieldName) => Answer<T>(fieldName);
 		public T GetStatic<T>(string fieldName) => Answer<T>(fieldName);
 		public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName);
-		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(methodName);
-		public void Call(string methodName, params object[] args) => Run(methodName, args);
 		public void CallStatic(string methodName, params object[] args) => Run(methodName, args);
-		public void Dispose() { }
 
 		static T Answer<T>(string name)
 		{

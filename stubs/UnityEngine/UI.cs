@@ -5,16 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
-	public class UnityEvent
-	{
-		readonly List<UnityAction> calls = new List<UnityAction>();
-		public void AddListener(UnityAction call) => calls.Add(call);
-		public void RemoveAllListeners() => calls.Clear();
-		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
-	}
 
 	public class UnityEvent<T0, T1>
 	{
@@ -55,11 +46,8 @@ namespace UnityEngine.UI
 		public float fillAmount = 1f;
 	}
 
-	/// <summary>A press would Invoke onClick; the host presses buttons by SendMessage.</summary>
-	public class Button : UIBehaviour
-	{
-		public UnityEvent onClick = new UnityEvent();
-	}
+	/// <summary>The host presses buttons by SendMessage to their objects.</summary>
+	public class Button : UIBehaviour { }
 
 	public class ScrollRect : UIBehaviour
 	{
