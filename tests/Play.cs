@@ -13,10 +13,16 @@ public static class Play
 	/// <summary>A new install: empty save and backup folders, the host's scenes, nothing loaded.</summary>
 	public static void NewInstall()
 	{
-		Engine.Reset();
 		string dir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(dir, "save"));
 		Environment.SetEnvironmentVariable("PARSE_STORE", Path.Combine(dir, "parse"));
+		Restart();
+	}
+
+	/// <summary>The app starting again in a new process over the same folders: the host's scenes, nothing loaded, the save not yet read.</summary>
+	public static void Restart()
+	{
+		Engine.Reset();
 		UserData.instance.data = new UserData().data;
 		Scenes.Register();
 	}

@@ -16,9 +16,7 @@ public class SaveTests
 	/// <summary>The app starting again in a new process over the same folders (restoring: its backup's answer awaited in real time).</summary>
 	static void Relaunch(bool restoring = false)
 	{
-		Engine.Reset();
-		UserData.instance.data = new UserData().data;
-		Scenes.Register();
+		Play.Restart();
 		Engine.LoadScene("Splash");
 		Engine.Step(Play.Frame);
 		if (restoring) Assert.True(SpinWait.SpinUntil(() => !ParseController.instance.restoreMode, 2000));

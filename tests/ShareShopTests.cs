@@ -14,9 +14,7 @@ public class ShareShopTests
 	/// <summary>The next launch on the same save, as a new process would start it.</summary>
 	static void Relaunch()
 	{
-		Engine.Reset();
-		UserData.instance.data = new UserData().data;
-		Scenes.Register();
+		Play.Restart();
 		Engine.LoadScene("Splash");
 		Assert.True(Play.Until(() => Engine.CurrentScene == "Main" && Main.instance != null, 15f));
 		Assert.True(Play.Until(() => GameObject.FindGameObjectsWithTag("enemy").Length > 0, 10f));
