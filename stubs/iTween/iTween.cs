@@ -13,7 +13,7 @@ public class iTween : MonoBehaviour
 
 	string kind;
 	Hashtable args;
-	float time, delay, elapsed;
+	float time, delay, elapsed, pathLength;
 	EaseType ease;
 	bool local, begun, done;
 	Vector3 from, to;
@@ -98,8 +98,8 @@ public class iTween : MonoBehaviour
 			path = new Vector3[points.Length + 1];
 			path[0] = from;
 			points.CopyTo(path, 1);
-			length = 0;
-			for (int i = 1; i < path.Length; i++) length += Vector3.Distance(path[i - 1], path[i]);
+			for (int i = 1; i < path.Length; i++) pathLength += Vector3.Distance(path[i - 1], path[i]);
+			length = pathLength;
 		}
 		if (args.ContainsKey("speed")) time = length / F(args["speed"]);
 	}
@@ -137,9 +137,7 @@ public class iTween : MonoBehaviour
 
 	Vector3 OnPath(float e)
 	{
-		float length = 0;
-		for (int i = 1; i < path.Length; i++) length += Vector3.Distance(path[i - 1], path[i]);
-		float d = e * length;
+		float d = e * pathLength;
 		for (int i = 1; i < path.Length; i++)
 		{
 			float seg = Vector3.Distance(path[i - 1], path[i]);
