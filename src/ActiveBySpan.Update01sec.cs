@@ -6,6 +6,7 @@ public partial class ActiveBySpan {
 	/// Every 0.1 s: target is active while Time.time lies in a span (x start, y end) of list.
 	/// </summary>
 	private IEnumerator Update01sec(){
+		last = target.activeSelf;
 		while(true){
 			bool active = false;
 			foreach(Vector2 span in list){

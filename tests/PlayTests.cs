@@ -114,6 +114,7 @@ public class PlayTests
 		Play.Run(0.6f);
 		Assert.StartsWith(StageData.MasterByID(2).name, Texts("TeamName").Single());
 		Assert.Equal(-273f, GameObject.Find("TeamTypeImage").transform.localPosition.x, 2);
+		Assert.True(Play.Until(() => GameObject.Find("GokonStartTitle")?.transform.localPosition.y == 0f, 2f));
 
 		LaunchIntoStory(4, 1);
 		Assert.True(TalkUntil(() => GameObject.Find("HeadLabel") != null));
@@ -126,6 +127,7 @@ public class PlayTests
 		Assert.True(TalkUntil(() => GameObject.Find("EndMessage") != null));
 		string first = TextData.MasterByID(2101).text;
 		Assert.True(Play.Until(() => Texts("Message").FirstOrDefault() == first, 2f + first.Length * 0.2f + 1f));
+		Assert.Equal(0f, GameObject.Find("EndMessage").GetComponent<EndMessage>().Fade.color.a);
 		Assert.True(Play.Until(() => GameObject.Find("scr").transform.localPosition.y > 100, 10f));
 
 		LaunchIntoStory(10, 3);

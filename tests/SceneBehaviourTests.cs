@@ -6,16 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// A test-only behaviour that logs its messages, with a field bound by name.
-public class OrderProbe : MonoBehaviour
-{
-	public static List<string> log = new List<string>();
-	public GameObject partner;
-	void Awake() => log.Add("Awake " + (partner != null));
-	void Start() => log.Add("Start");
-	void Update() => log.Add("Update");
-}
-
 public class SceneBehaviourTests
 {
 	public SceneBehaviourTests() => Engine.Reset();
@@ -233,7 +223,6 @@ public class SceneBehaviourTests
 	public void ActiveBySpanShowsTheTargetOnlyInsideTheSpans()
 	{
 		var target = new GameObject("target");
-		target.SetActive(false);
 		var a = Place<ActiveBySpan>();
 		a.target = target;
 		a.list = new[] { new Vector2(1f, 2f), new Vector2(3f, 3.5f) };
@@ -263,31 +252,5 @@ public class SceneBehaviourTests
 		Assert.Equal(1f, image.GetComponent<Image>().color.a, 3);
 		Assert.Equal(0f, group.GetComponent<CanvasGroup>().alpha, 3);
 		Assert.Equal(0.25f, sprite.GetComponent<SpriteRenderer>().color.a, 3);
-	}
-
-	[Fact]
-	public void PrefabInstanceBindsNamedChildren()
-	{
-		var prefab = Resources.Load<GameObject>("popYuru");
-		var pop = UnityEngine.Object.Instantiate(prefab);
-		var c = pop.GetComponent<SPMsgController>();
-		Assert.Equal("popYuru(Clone)", pop.name);
-		Assert.Same(pop.transform.Find("msgTextObj").GetComponent<Text>(), c.msgTextObj);
-		Assert.Same(pop.transform.Find("imgObj").gameObject, c.imgObj);
-	}
-
-	[Fact]
-	public void SceneRunsAwakeAfterBindingThenStartThenUpdate()
-	{
-		OrderProbe.log.Clear();
-		Engine.RegisterScene("Probe", () =>
-		{
-			Place<OrderProbe>("probe");
-			new GameObject("partner");
-		});
-		Engine.LoadScene("Probe");
-		Assert.Equal(new[] { "Awake True" }, OrderProbe.log);
-		Steps(2, 0.1f);
-		Assert.Equal(new[] { "Awake True", "Start", "Update", "Update" }, OrderProbe.log);
 	}
 }

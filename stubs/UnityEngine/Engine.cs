@@ -364,8 +364,6 @@ namespace UnityEngine
 		static bool pressed;
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButtonDown(int button) => button == 0 && pressed;
-		public static bool GetMouseButton(int button) => button == 0 && pressed;
-		public static bool GetMouseButtonUp(int button) => button == 0 && pressed;
 		internal static void Press(Vector2 p) { pressed = true; mousePosition = p; }
 		internal static void Clear() => pressed = false;
 
