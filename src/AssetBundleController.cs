@@ -49,11 +49,11 @@ public class AssetBundleController : MonoBehaviour {
 			// The TickSec query string makes each URL unique; version 1 is the cache key for
 			// LoadFromCacheOrDownload.
 			using (WWW www = WWW.LoadFromCacheOrDownload ("https://res.gamecdn.example/mother/assets/" + OSName + "/sound?" + TimeHelper.TickSec (), 1)) {
-				// Gives up waiting after 10 seconds, leaving www not done; only a non-null error
+				// Gives up waiting after 10 seconds, leaving www not done; an error or a time-out
 				// takes the retry path.
 				yield return StartCoroutine (ResponceCheckForTimeOutWWW(www, 10f));
 
-				if (www.error != null){
+				if (www.error != null || !www.isDone){
 					Debug.Log ("error 5");
 					downloading = false;
 					isError = true;

@@ -738,8 +738,8 @@ public class Enemy : MonoBehaviour
 		Vector3 orgPosition=transform.position;
 		
 		// Two short linear tweens push the enemy up by 0.25 and then back down while it moves a
-		// total of 0.55 along x, giving a knock-back.
-		iTween.MoveTo(gameObject,iTween.Hash("x",orgPosition.x+0.35f,"y",orgPosition.y+0.25f,"time",0.2f,"easetype",iTween.EaseType.linear));
+		// total of 0.55 along x, away from the player, giving a knock-back.
+		iTween.MoveTo(gameObject,iTween.Hash("x",orgPosition.x+0.35f*mirror,"y",orgPosition.y+0.25f,"time",0.2f,"easetype",iTween.EaseType.linear));
 		
 		yield return new WaitForSeconds(0.1f);
 		
@@ -750,7 +750,7 @@ public class Enemy : MonoBehaviour
 		
 		Destroy(dahlarm1);
 		
-		iTween.MoveTo(gameObject,iTween.Hash("x",orgPosition.x+0.55f,"y",orgPosition.y,"time",0.2f,"easetype",iTween.EaseType.linear));
+		iTween.MoveTo(gameObject,iTween.Hash("x",orgPosition.x+0.55f*mirror,"y",orgPosition.y,"time",0.2f,"easetype",iTween.EaseType.linear));
 
 		Main.instance.mainPlayer.GetComponent<PlayerAction>().Stand();
 		

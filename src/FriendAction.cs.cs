@@ -32,9 +32,9 @@ public class FriendAction : MonoBehaviour {
 		mainSprite=GetComponent<SpriteRenderer>() as SpriteRenderer;
 		
 		List<Sprite> cspr=new List<Sprite>();
-		// Loads frames friend_<charId>_0 to _3. Frame 0 is standing, 1 and 2 are the walk cycle,
-		// and 3 is the left-facing stand used when movieRewardChar is 2.
-		for(int i=0;i<4;i++){
+		// Loads frames friend_<charId>_0 to _4. Frame 0 is standing, 1 and 2 are the walk cycle,
+		// 3 is the left-facing stand used when movieRewardChar is 2, and 4 is eating.
+		for(int i=0;i<5;i++){
 			var sp=Resources.Load<Sprite>("friend_"+charId+"_"+i);
 			cspr.Add(sp);
 		}
@@ -68,6 +68,7 @@ public class FriendAction : MonoBehaviour {
 		);
 		// Each wait matches the tween time, so Stand runs only after the move ends.
 		yield return new WaitForSeconds(6.5f);
+		if(!continueFlg)yield break;
 		Stand();
 		yield return new WaitForSeconds(20.0f);
 		if(!continueFlg)yield break;

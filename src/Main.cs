@@ -256,7 +256,7 @@ public class Main : MonoBehaviour
 			UserData.Save();
 		}
 	
-		AdsController.instance.CheckVideoAds();
+		StartCoroutine(AdsController.instance.CheckVideoAds());
 	
 	
 	}

@@ -21,6 +21,7 @@ public class ParseController : MonoBehaviour {
 	private ParseObject parseUserData;
 
 	private string deviceId;
+	private bool quitRequested = false;
 
 
 	public static ParseController instance;
@@ -55,6 +56,8 @@ public class ParseController : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
+		// deleteData's task ends off the main thread, so the app quits from here.
+		if (quitRequested) Application.Quit();
 		// Uploads are held back while restoreMode is on. It ends after 5 s of frames or when
 		// restoreUserData finishes, whichever comes first.
 		if (restoreMode == true) {
@@ -151,14 +154,14 @@ public class ParseController : MonoBehaviour {
 	public void deleteData(){
 		Debug.Log ("******************************** Parse Data Delete");
 
-		// Deletes only the newest matching record, then quits the app once the delete task
-		// completes.
+		// Deletes only the newest matching record, then quits the app on the first Update after
+		// the delete task completes.
 		var query = ParseObject.GetQuery ("UserData").WhereEqualTo ("UniqueKey", deviceId);
 		ParseQuery<ParseObject> processQuery = query.OrderByDescending ("updatedAt");
 		processQuery.FirstAsync ().ContinueWith (task => {
 			parseUserData = task.Result;
 			parseUserData.DeleteAsync().ContinueWith(taskd => {
-				Application.Quit();
+				quitRequested = true;
 			});
 		});
 
@@ -179,6 +182,11 @@ public class ParseController : MonoBehaviour {
 		// A null result means no record exists yet for this device, so a new ParseObject is
 		// created below.
 		query.FirstOrDefaultAsync().ContinueWith(task => {
+			// A failed lookup ends this round, so the next round can upload again.
+			if (task.IsFaulted) {
+				uploading = false;
+				return;
+			}
 			
 			Debug.Log("********** result ==>"+task.Result);
 			//対象無ければ新規でクラス作る
@@ -199,11 +207,11 @@ public class ParseController : MonoBehaviour {
 			
 			parseUserData.SaveAsync().ContinueWith( t2 => {
 				Debug.Log ("********** saving **************");
-				// Each inner exception is cast to ParseException so its code can be logged.
+				// Each inner exception is logged, with its code when it is a ParseException.
 				if ((t2.IsFaulted || t2.IsCanceled) && t2.Exception != null) {
 					foreach (var e in t2.Exception.InnerExceptions) {
-						ParseException parseException = (ParseException)e;
-						Debug.Log ("Parse CloudCallStr Error:  " + parseException.Message + ",  " + parseException.Code);
+						ParseException parseException = e as ParseException;
+						Debug.Log ("Parse CloudCallStr Error:  " + e.Message + ",  " + (parseException != null ? parseException.Code.ToString() : ""));
 					}
 				}
 			});

@@ -70,6 +70,8 @@ public class PlayerAction : MonoBehaviour {
 		actionId = 0;
 	}
 	public void Walk() {
+		// Like Stand, Walk leaves the eating sprite while standCancelFlg is set.
+		if (standCancelFlg) return;
 		actionId = 1;
 		StartCoroutine (WalkProc ());
 	}

@@ -704,8 +704,10 @@ public class StoryPopupController : MonoBehaviour
         
     public void OnSkipButtonClick()
     {
-        // Hidden at once so a second tap during the destroy delay cannot raise onComplete again.
+        // Hidden at once so a second tap during the destroy delay cannot raise onComplete again;
+        // endFlg makes onClick ignore screen taps for that time too.
         skipButton.SetActive(false);
+        endFlg = true;
 
         onComplete(false);
         Destroy(this.gameObject, destroyDelay);

@@ -124,7 +124,7 @@ public class TapjoyIntegration
 	}
      private static void HandleOnOffersResponseFailure(string error)
     {
-        ShowMessage("HandleOnOffersResponseFailure:" + error);
+        ShowMessage("HandleOnOffersResponseFailure:{0}", error);
     }
 
     private static void HandleOnOffersResponse()

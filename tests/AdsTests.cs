@@ -33,6 +33,9 @@ public class AdsTests
 		Assert.Equal(0, Data.movieRewardChar);
 		Assert.InRange(Data.nextMaxMovieRewardCount, 19, 22);
 		Assert.True(Play.Until(() => friend.transform.position.x <= -4.9f, 2f));
+		var action = friend.GetComponent<FriendAction>();
+		action.Eating();
+		Assert.Equal("friend_" + ChibiCharData.GetCharIDByStageAndTarget(2, 1) + "_4", action.mainSprite.sprite.name);
 	}
 
 	[Fact]

@@ -208,6 +208,11 @@ public class PlayTests
 			Assert.Single(Data.enemyNextTime);
 			Assert.Equal(9, Enemies.Length);
 		}
+		var player = Main.instance.mainPlayer.GetComponent<PlayerAction>();
+		player.Eating();
+		player.Walk();
+		Play.Run(1f);
+		Assert.Same(player.sprites[4], player.mainSprite.sprite);
 	}
 
 	[Fact]

@@ -24,12 +24,17 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void BackupIsUploadedRestoredOnANewInstallAndDeletedOnReset()
+	public void BackupIsUploadedAfterAFailedLookupRestoredOnANewInstallAndDeletedOnReset()
 	{
 		Play.LaunchAtStage(3, d => d.itemNum = 4);
 		string store = Environment.GetEnvironmentVariable("PARSE_STORE");
 		Assert.Null(Backup());
+		string file = Path.Combine(store, "UserData.json");
+		Directory.CreateDirectory(store);
+		File.WriteAllText(file, "offline");
 		Play.Run(66f);
+		File.Delete(file);
+		Play.Run(61f);
 		Assert.True(SpinWait.SpinUntil(() => Backup() != null, 2000));
 		Play.NewInstall();
 		Environment.SetEnvironmentVariable("PARSE_STORE", store);
@@ -38,7 +43,7 @@ public class SaveTests
 		Assert.Equal(StageData.MasterByID(3).name, Main.instance.StageTitle.text);
 		Assert.Equal("4", Main.instance.ItemNumText.text);
 		Play.Click("DebugWindow", "ResetButtonOnClick");
-		Assert.True(SpinWait.SpinUntil(() => Engine.HasQuit, 2000));
+		Assert.True(SpinWait.SpinUntil(() => { Engine.Step(Play.Frame); return Engine.HasQuit; }, 2000));
 		Assert.Null(Backup());
 		Assert.Equal(1, Data.stage);
 	}

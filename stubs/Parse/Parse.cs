@@ -1,7 +1,8 @@
 // Stand-in for the Parse SDK (cloud object store), written from how ParseController calls it. The
 // server is replaced by a local store: one JSON file per class, <className>.json, in the folder of
 // env PARSE_STORE, else "parse" beside Application.persistentDataPath; each record keeps objectId,
-// createdAt and updatedAt with its fields. The tasks come back already completed.
+// createdAt and updatedAt with its fields. The tasks come back already completed; a store that can't be read
+// gives a faulted task, as a failed request does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -173,13 +174,19 @@ namespace Parse
 
 		public Task<T> FirstAsync()
 		{
-			T first = Find();
+			T first;
+			try { first = Find(); }
+			catch (Exception e) { return Task.FromException<T>(new ParseException(ParseException.ErrorCode.OtherCause, e.Message)); }
 			if (first == null)
 				return Task.FromException<T>(new ParseException(ParseException.ErrorCode.ObjectNotFound, "No results found for query"));
 			return Task.FromResult(first);
 		}
 
-		public Task<T> FirstOrDefaultAsync() { return Task.FromResult(Find()); }
+		public Task<T> FirstOrDefaultAsync()
+		{
+			try { return Task.FromResult(Find()); }
+			catch (Exception e) { return Task.FromException<T>(new ParseException(ParseException.ErrorCode.OtherCause, e.Message)); }
+		}
 
 		ParseQuery<T> Copy()
 		{

@@ -21,6 +21,7 @@ namespace UnityEngine
 		static int building;
 		static bool inFrame;
 		static string pendingScene;
+		static System.Threading.Thread mainThread;
 
 		public static string CurrentScene { get; private set; }
 		public static bool HasQuit { get; private set; }
@@ -53,6 +54,7 @@ namespace UnityEngine
 		public static void Step(float dt)
 		{
 			inFrame = true;
+			mainThread = System.Threading.Thread.CurrentThread;
 			try
 			{
 				frameCount++;
@@ -79,8 +81,10 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours()) if (b.awoken && b.gameObject.activeInHierarchy) Call(b, "OnApplicationPause", paused);
 		}
 
+		/// <summary>As in Unity, only the thread that runs the frames may quit.</summary>
 		public static void Quit()
 		{
+			if (mainThread != null && System.Threading.Thread.CurrentThread != mainThread) throw new InvalidOperationException("Quit can only be called from the main thread.");
 			if (HasQuit) return;
 			HasQuit = true;
 			foreach (MonoBehaviour b in Behaviours()) if (b.awoken && b.gameObject.activeInHierarchy) Call(b, "OnApplicationQuit");
@@ -91,7 +95,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			objects.Clear(); scenes.Clear(); destroys.Clear(); coroutines.Clear(); pendingAwakes.Clear();
-			building = 0; inFrame = false; pendingScene = null; CurrentScene = null; HasQuit = false; frameCount = 0;
+			building = 0; inFrame = false; pendingScene = null; CurrentScene = null; HasQuit = false; frameCount = 0; mainThread = null;
 			Time.now = 0; Time.deltaTime = 0; Time.timeScale = 1f;
 			Input.Clear();
 			Resources.Clear();
