@@ -174,12 +174,10 @@ namespace Parse
 
 		public Task<T> FirstAsync()
 		{
-			T first;
-			try { first = Find(); }
-			catch (Exception e) { return Task.FromException<T>(new ParseException(ParseException.ErrorCode.OtherCause, e.Message)); }
-			if (first == null)
+			Task<T> first = FirstOrDefaultAsync();
+			if (!first.IsFaulted && first.Result == null)
 				return Task.FromException<T>(new ParseException(ParseException.ErrorCode.ObjectNotFound, "No results found for query"));
-			return Task.FromResult(first);
+			return first;
 		}
 
 		public Task<T> FirstOrDefaultAsync()
