@@ -20,7 +20,7 @@ public class DeviceHelper : ScriptableObject {
 			var up = new AndroidJavaClass ("android.os.Build");
 			// Reads Build.MANUFACTURER through JNI. The comparison is exact and case-sensitive.
 			var manufacturer = up.GetStatic<string>("MANUFACTURER");
-			_isKindle = (manufacturer == "Amazon") ? true : false;
+			_isKindle = manufacturer == "Amazon";
 		} 
 	}
 	

@@ -29,7 +29,7 @@ public class FriendAction : MonoBehaviour {
 	
 	public void Setup(){
 		int charId=ChibiCharData.GetCharIDByStageAndTarget(UserData.instance.data.stage,1);
-		mainSprite=GetComponent<SpriteRenderer>() as SpriteRenderer;
+		mainSprite=GetComponent<SpriteRenderer>();
 		
 		List<Sprite> cspr=new List<Sprite>();
 		// Loads frames friend_<charId>_0 to _4. Frame 0 is standing, 1 and 2 are the walk cycle,

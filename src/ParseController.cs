@@ -29,7 +29,7 @@ public class ParseController : MonoBehaviour {
 	void Awake() {
 		instance = this;
 		DontDestroyOnLoad(gameObject);
-		deviceId = SystemInfo.deviceUniqueIdentifier.ToString();
+		deviceId = SystemInfo.deviceUniqueIdentifier;
 	}
 
 	public void LoadUserData()

@@ -49,7 +49,7 @@ public class TapjoyIntegration
 
 		
 		//ユーザー識別子はできれば永続的なものが望ましいです
-        Tapjoy.SetUserID(SystemInfo.deviceUniqueIdentifier.ToString());
+        Tapjoy.SetUserID(SystemInfo.deviceUniqueIdentifier);
 		
 		//ユーザーレベルは可能であれば常に適した値で上書きしていただくことが望ましいです
         Tapjoy.SetUserLevel(1);
