@@ -47,7 +47,6 @@ public class ComebackStoryItem:MonoBehaviour{
 		fade.Fade(0, 1, 0.5f);
 		
 		yield return new WaitForSeconds(0.5f);
-		var stageCharArray = StageCharData.GetByStage(stage);
 		
 		Debug.Log("****** Complete FullChar Image Load");
 		var obj = UGUITools.LoadAndAddChild(Main.instance.uiroot, "StoryPrefab");

@@ -563,8 +563,6 @@ public class Enemy : MonoBehaviour
 		iTween.Stop(gameObject);
 		iTween.Stop(Main.instance.mainPlayer);
 
-		float playerDest=0f;
-
 		if(transform.position.x>Main.instance.mainPlayer.transform.position.x)
 		{
 			Main.instance.mainPlayer.GetComponent<PlayerAction>().Right();
@@ -1317,9 +1315,6 @@ public class Enemy : MonoBehaviour
 	
 	private IEnumerator EnemyActionF1()
 	{
-		float flyX=0f;
-
-		
 		Main.instance.mainPlayer.GetComponent<PlayerAction>().Eating();
 		
 		// The item rises from y = -7 while fading in over 1.5 s, then lifts the enemy to y = 7.
@@ -1402,7 +1397,7 @@ public class Enemy : MonoBehaviour
 	
 	private IEnumerator EnemyActionH1()
 	{
-		float offsetX=0f;;
+		float offsetX=0f;
 		if(transform.position.x>0)
 		{
 			offsetX=-0.5f;

@@ -125,8 +125,6 @@ public class Main : MonoBehaviour
 					break;
 				yield return new WaitForSeconds(0.5f); 
 			}
-			
-			StageCharData[]	stageCharArray = StageCharData.GetByStage(userData.data.stage);
 		}
 		if(AssetBundleController.instance.isError == true)
 		{
@@ -404,7 +402,7 @@ public class Main : MonoBehaviour
 			{
 				if (result)
 				{
-					Screenshot.instance.scrMode = 2;
+					Screenshot.instance.scrMode = (int)ScreenShotMode.StageStart;
 					Screenshot.instance.shareText = StageData.MasterByID(UserData.instance.data.stage).shareText;
 					Screenshot.instance.SSStart(true);
 					return;
@@ -432,9 +430,7 @@ public class Main : MonoBehaviour
 			{
 				DialogManager.Instance.SetLabel(TextData.MasterByID(12).text,TextData.MasterByID(14).text,TextData.MasterByID(14).text);
 
-				var mesNo = 2201;
-				mesNo = 2207;
-				DialogManager.Instance.ShowSelectDialog(TextData.MasterByID(2201).text,TextData.MasterByID(mesNo).text,(result) =>
+				DialogManager.Instance.ShowSelectDialog(TextData.MasterByID(2201).text,TextData.MasterByID(2207).text,(result) =>
 				{
 					if (result)
 					{
@@ -797,14 +793,10 @@ public class Main : MonoBehaviour
 		
 		nextObj.transform.localPosition = Vector3.zero;
 		NextStageProcess next = nextObj.GetComponent<NextStageProcess>();
-		float progress = 0f;
 		
 		var progressTime = TimeHelper.TickSec();
 		
 		next.SetProgress(0f);
-		StageCharData[] stageCharArray = StageCharData.GetByStage(userData.data.stage);
-		
-		float progressUnit = 1f/ stageCharArray.Length / 2f;
 		
 		StartCoroutine(AssetBundleController.instance.StartLoad());
 		next.SetProgress(0.6f);

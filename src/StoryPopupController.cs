@@ -725,7 +725,7 @@ public class StoryPopupController : MonoBehaviour
 
     public void OnClickShareButton()
     {
-        Screenshot.instance.scrMode = 1;
+        Screenshot.instance.scrMode = (int)ScreenShotMode.Story;
         Screenshot.instance.shareText = StageData.MasterByID(stage).shareText;
         Screenshot.instance.SSStart(false);
     }

@@ -55,9 +55,8 @@ public class TutorialController : MonoBehaviour {
 
             // An object named "tutoenemy" must exist. A null camera is what
             // ScreenPointToLocalPointInRectangle takes for an overlay canvas.
-            Vector2 tmpPos = Camera.main.WorldToScreenPoint( GameObject.Find("tutoenemy").transform.position);
-            Vector2 TaretCanvasPos= new Vector2( tmpPos.x ,tmpPos.y);
-            RectTransformUtility.ScreenPointToLocalPointInRectangle ((RectTransform)pursuitObj.GetComponent<Image> ().rectTransform.parent, TaretCanvasPos, null, out firstMobPos);
+            Vector2 screenPos = Camera.main.WorldToScreenPoint( GameObject.Find("tutoenemy").transform.position);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle ((RectTransform)pursuitObj.GetComponent<Image> ().rectTransform.parent, screenPos, null, out firstMobPos);
 
             pursuitObj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -123));
 
@@ -100,9 +99,8 @@ public class TutorialController : MonoBehaviour {
             userData.data.tutoProgress = 21;
 
             GameObject pursuitObj = UGUITools.LoadAndAddChild(Main.instance.uiroot, "PursuitImage");
-            Vector2 tmpPos = Camera.main.WorldToScreenPoint(GameObject.Find("tutoenemy").transform.position);
-            Vector2 TaretCanvasPos = new Vector2(tmpPos.x, tmpPos.y);
-            RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)pursuitObj.GetComponent<Image>().rectTransform.parent, TaretCanvasPos, null, out firstMobPos);
+            Vector2 screenPos = Camera.main.WorldToScreenPoint(GameObject.Find("tutoenemy").transform.position);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)pursuitObj.GetComponent<Image>().rectTransform.parent, screenPos, null, out firstMobPos);
 
             pursuitObj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -123));
 
