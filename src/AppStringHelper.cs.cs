@@ -26,10 +26,10 @@ public class AppStringHelper : ScriptableObject {
 	/// </summary>
 	public static IEnumerator load()
 	{
-		var txtast = Resources.Load<TextAsset>("Data/ReviewHelper");
-		if (txtast != null) 
+		var textAsset = Resources.Load<TextAsset>("Data/ReviewHelper");
+		if (textAsset != null) 
 		{
-			var w = new WWW(txtast.text);
+			var w = new WWW(textAsset.text);
 			yield return w;
 			LoadedData=HashtableHelper.ParseStrToTable(w.text);
 		}

@@ -17,9 +17,9 @@ public class DeviceHelper : ScriptableObject {
 		//Androidの場合
 		if (_platform == RuntimePlatform.Android) {
 			// Android端末がAmazon端末か調べる。
-			var up = new AndroidJavaClass ("android.os.Build");
+			var build = new AndroidJavaClass ("android.os.Build");
 			// Reads Build.MANUFACTURER through JNI. The comparison is exact and case-sensitive.
-			var manufacturer = up.GetStatic<string>("MANUFACTURER");
+			var manufacturer = build.GetStatic<string>("MANUFACTURER");
 			_isKindle = manufacturer == "Amazon";
 		} 
 	}

@@ -1016,11 +1016,11 @@ public class Enemy : MonoBehaviour
 	
 	private IEnumerator EnemyActionB1()
 	{
-		float playerDestX=0f;
+		float playerSide=0f;
 		
 		if(transform.position.x>0f)
 		{
-			playerDestX=-1;
+			playerSide=-1;
 			
 			Main.instance.mainPlayer.GetComponent<PlayerAction>().Right();
 
@@ -1030,7 +1030,7 @@ public class Enemy : MonoBehaviour
 		}
 		else
 		{
-			playerDestX=1;
+			playerSide=1;
 			
 			Main.instance.mainPlayer.GetComponent<PlayerAction>().Left();
 			
@@ -1044,8 +1044,8 @@ public class Enemy : MonoBehaviour
 		yield return new WaitForSeconds(0.18f);
 		
 		// The smoke is tilted and mirrored to match the dash direction; it is kept in sync through
-		// playerDestX's ±1.
-		if(playerDestX==-1)
+		// playerSide's ±1.
+		if(playerSide==-1)
 		{
 			GameObject smoke=(GameObject)Instantiate(Resources.Load<GameObject>("CycleSmoke"),new Vector3(Main.instance.mainPlayer.transform.position.x,Main.instance.mainPlayer.transform.position.y,0),Quaternion.Euler(new Vector3(330,0,0)));
 			
@@ -1069,9 +1069,9 @@ public class Enemy : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.05f);
 		
-		GameObject star=(GameObject)Instantiate(Resources.Load<GameObject>("BikeFire"),new Vector3(transform.position.x,transform.position.y+0.7f,0),Quaternion.Euler(new Vector3(0,0,0)));
+		GameObject bikeFire=(GameObject)Instantiate(Resources.Load<GameObject>("BikeFire"),new Vector3(transform.position.x,transform.position.y+0.7f,0),Quaternion.Euler(new Vector3(0,0,0)));
 			
-		Destroy(star,0.5f);
+		Destroy(bikeFire,0.5f);
 		
         yield return new WaitForSeconds(0.5f);
 		

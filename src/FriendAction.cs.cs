@@ -31,14 +31,14 @@ public class FriendAction : MonoBehaviour {
 		int charId=ChibiCharData.GetCharIDByStageAndTarget(UserData.instance.data.stage,1);
 		mainSprite=GetComponent<SpriteRenderer>();
 		
-		List<Sprite> cspr=new List<Sprite>();
+		List<Sprite> spriteList=new List<Sprite>();
 		// Loads frames friend_<charId>_0 to _4. Frame 0 is standing, 1 and 2 are the walk cycle,
 		// 3 is the left-facing stand used when movieRewardChar is 2, and 4 is eating.
 		for(int i=0;i<5;i++){
 			var sp=Resources.Load<Sprite>("friend_"+charId+"_"+i);
-			cspr.Add(sp);
+			spriteList.Add(sp);
 		}
-		sprites=cspr.ToArray();
+		sprites=spriteList.ToArray();
 		
 		Stand();
 		// The flag is set last, so Update never touches sprites before they are loaded.

@@ -11,7 +11,7 @@ public class LoadPR : MonoBehaviour {
 	public string DataURL;
 	public string ImageURL;
 	
-	string dist;
+	string linkURL;
 	Texture2D tex;
 
 	bool DataLoaded;
@@ -28,11 +28,11 @@ public class LoadPR : MonoBehaviour {
 		
 		// ロードされたワークシートのデータを取得
 		Hashtable LoadedData = HashtableHelper.ParseStrToTable (w.text, '}', '{');
-		// Picks the link for the current platform; with no entry, dist stays empty and the banner
+		// Picks the link for the current platform; with no entry, linkURL stays empty and the banner
 		// is never shown.
-		dist = LoadedData.Contains (Application.platform.ToString()) ? (string)LoadedData [Application.platform.ToString()] : string.Empty;
+		linkURL = LoadedData.Contains (Application.platform.ToString()) ? (string)LoadedData [Application.platform.ToString()] : string.Empty;
 
-		if (dist != string.Empty) {
+		if (linkURL != string.Empty) {
 			DataLoaded = true;
 		}
 		
@@ -56,7 +56,7 @@ public class LoadPR : MonoBehaviour {
 		if (DataLoaded && ImageLoaded) {
 			PRTexture pr = target.GetComponent<PRTexture>();
 			pr.SetTexture(tex);
-			pr.SetURL(dist);
+			pr.SetURL(linkURL);
 
 
 			target.enabled = blackback.enabled = true;

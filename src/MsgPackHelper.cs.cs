@@ -35,9 +35,9 @@ public class MsgPackHelper {
 
 	public static object UnPack(byte[] bytes, Type type) {
 		var packer = new MsgPack.ObjectPacker();
-		var hashtable = packer.Unpack(type, bytes);
+		var unpacked = packer.Unpack(type, bytes);
 
-		return hashtable;
+		return unpacked;
 	}
 
 	public static object Load(string path, Type type) {

@@ -9,7 +9,7 @@ public class NumberFormatHelper {
 	public static string toJPNumber(ulong num){
 		// Splits into four-digit groups. Group i takes the unit 10^(4i). For example, 123456789
 		// gives 1億2345万6789, and zero groups are omitted, so 100000000 gives 1億. Zero gives "0".
-		string[] digit={
+		string[] units={
 			"","万","億","兆","京",
 			"垓","𥝱","穣","溝","澗",
 			"正","載","極","恒河沙","阿僧祇",
@@ -24,7 +24,7 @@ public class NumberFormatHelper {
 		}
 		for(int i=0;i<digits.Count;i++){
 			if(digits[i]==0)continue;
-			val = digits[i]+digit[i] + val;
+			val = digits[i]+units[i] + val;
 		}
 		if(val=="")val="0";
 		

@@ -87,15 +87,15 @@ public class ParseController : MonoBehaviour {
 	{
 		Debug.Log("Restore Array colName:"+colName);
 		// The column must hold a list of ints; copying it gives a new int array.
-		var charList = parseUserData.Get<IList<int>>(colName);
-		var charData = new int[charList.Count];
-		charList.CopyTo( charData, 0 );
-		for(int i=0;i<charData.Length;i++)
+		var list = parseUserData.Get<IList<int>>(colName);
+		var array = new int[list.Count];
+		list.CopyTo( array, 0 );
+		for(int i=0;i<array.Length;i++)
 		{
-			Debug.Log("data"+i+":"+charData[i]);
+			Debug.Log("data"+i+":"+array[i]);
 			
 		}
-		return charData;
+		return array;
 	}
 	
 	public void restoreUserData()

@@ -17,7 +17,7 @@ public class StoryPopupController : MonoBehaviour
     /// <summary>
     /// Counts messages shown; nothing here reads it.
     /// </summary>
-    private int i = 0;
+    private int shownMsgCount = 0;
     public static StoryPopupController instance;
     public int mode = 0;
 
@@ -548,22 +548,22 @@ public class StoryPopupController : MonoBehaviour
 
         // speechBalloon picks the balloon sprite suffix: 0 or any unknown value gives "L", 1 "R",
         // 2 "L2", 3 "R2", 4 "N".
-        var balloonPrefix = "L";
+        var balloonSuffix = "L";
         if (EventTextData.MasterByID(currentMsgId).speechBalloon == 1)
         {
-            balloonPrefix = "R";
+            balloonSuffix = "R";
         }
         else if (EventTextData.MasterByID(currentMsgId).speechBalloon == 2)
         {
-            balloonPrefix = "L2";
+            balloonSuffix = "L2";
         }
         else if (EventTextData.MasterByID(currentMsgId).speechBalloon == 3)
         {
-            balloonPrefix = "R2";
+            balloonSuffix = "R2";
         }
         else if (EventTextData.MasterByID(currentMsgId).speechBalloon == 4)
         {
-            balloonPrefix = "N";
+            balloonSuffix = "N";
         }
 
         // 吹き出しの色
@@ -586,7 +586,7 @@ public class StoryPopupController : MonoBehaviour
         }
 
         // 吹き出しの画像を指定
-        popObj.GetComponent<SPMsgController>().SetImage("IF_fukidashi_" + balloonPrefix, popColor);
+        popObj.GetComponent<SPMsgController>().SetImage("IF_fukidashi_" + balloonSuffix, popColor);
 
         // 吹き出しの高さを取得してから、配置Y座標を適切に
         yield return StartCoroutine(popObj.GetComponent<SPMsgController>().LoadHeight());
@@ -595,7 +595,7 @@ public class StoryPopupController : MonoBehaviour
         // scroll up by the same amount below.
         popObj.transform.localPosition = new Vector3(0f, popObj.GetComponent<SPMsgController>().msgTextObj.rectTransform.rect.height + 60, 0);
 
-        i++;
+        shownMsgCount++;
 
         // 前のメッセージをグレーにして、新しいメッセージの高さ分スクロール
         GameObject[] spMsgObjs = GameObject.FindGameObjectsWithTag("sp_msg");
@@ -642,15 +642,15 @@ public class StoryPopupController : MonoBehaviour
         // current face.
         if (EventTextData.MasterByID(currentMsgId).faceList != null)
         {
-            var quests = EventTextData.MasterByID(currentMsgId).faceList.Keys.ToList();
-            foreach (var quest in quests)
+            var targetIds = EventTextData.MasterByID(currentMsgId).faceList.Keys.ToList();
+            foreach (var targetId in targetIds)
             {
                 GameObject[] fullChars = GameObject.FindGameObjectsWithTag("fullchar");
                 foreach (GameObject fullChar in fullChars)
                 {
-                    if (fullChar.GetComponent<FullCharactor>().targetId == quest)
+                    if (fullChar.GetComponent<FullCharactor>().targetId == targetId)
                     {
-                        fullChar.GetComponent<FullCharactor>().ChangeFace(stage, EventTextData.MasterByID(currentMsgId).faceList[quest]);
+                        fullChar.GetComponent<FullCharactor>().ChangeFace(stage, EventTextData.MasterByID(currentMsgId).faceList[targetId]);
                     }
                 }
             }
